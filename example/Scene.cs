@@ -95,7 +95,7 @@ public static class Scene
         Set(body.AddComponent<SuspectHeadLookAtTarget>(),
             "head", Make("Head " + id, body.transform, new Vector3(0, 1.7f, 0)).transform, "playerCamera", cameraTransform);
         return Set(body.AddComponent<Suspect>(),
-            "cameraPoint", Make("Camera Point " + id, body.transform, new Vector3(0, 1.6f, -2)).transform,
+            "cameraPoint", Make("Camera Point " + id, body.transform, new Vector3(0, 1.6f, -2), Quaternion.Euler(10, 0, 0)).transform,
             "killCameraPoint", Make("Kill Point " + id, body.transform, new Vector3(0, 1.6f, -3.5f)).transform,
             "worldUI", worldUI, "animator", animator, "isRealKiller", isRealKiller);
     }
