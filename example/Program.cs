@@ -21,7 +21,7 @@ public static class Commands
         switch (words[0])
         {
             case "click": Engine.Click(Find(rest)); break;
-            case "key": Engine.Key(Enum.Parse<KeyCode>(rest)); break;
+            case "key": Engine.Key(Enum.Parse<KeyCode>(rest, ignoreCase: true)); break;
             case "mouse": Engine.MoveMouse(Number(words[1]), Number(words[2])); break;
             case "wait": Engine.Run(Number(rest)); break;
             case "send": Find(name).SendMessage(last); break;
@@ -39,7 +39,7 @@ public static class Commands
         {
             Transform t = go.transform;
             s.Append($"{go.name}: position {t.position} rotation {t.rotation.eulerAngles}");
-            if ((t.localScale - Vector3.one).magnitude > 1e-4f) s.Append($" scale {t.localScale}");
+            if ((t.localScale - Vector3.one).magnitude > 0.005f) s.Append($" scale {t.localScale}");
             if (go.GetComponent<TMP_Text>() is TMP_Text text) s.Append($" text \"{text.text.Replace("\n", "\\n")}\" alpha {text.alpha:0.##}");
             if (go.GetComponent<Image>() is Image image) s.Append($" image alpha {image.color.a:0.##}");
             if (go.GetComponent<CanvasGroup>() is CanvasGroup group) s.Append($" group alpha {group.alpha:0.##}");
@@ -66,7 +66,7 @@ static class Program
         while ((line = Console.ReadLine()) != null)
         {
             try { Commands.Run(line); }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }

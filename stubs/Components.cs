@@ -55,7 +55,6 @@ namespace UnityEngine
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
     public class HeaderAttribute : Attribute
@@ -113,14 +112,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the state it was told to play and the look-at it was fed; it moves no bones.</summary>
+    /// <summary>Plays no animation and moves no bones; it keeps the look-at it was fed.</summary>
     public class Animator : Behaviour
     {
-        internal string state;
         internal float lookAtWeight;
         internal Vector3 lookAtPosition;
 
-        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName) { }
         public void SetLookAtWeight(float weight) => lookAtWeight = weight;
         public void SetLookAtPosition(Vector3 lookAtPosition) => this.lookAtPosition = lookAtPosition;
     }
@@ -144,12 +142,10 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    /// <summary>No sound device here: a shot is only counted.</summary>
+    /// <summary>No sound device here: nothing is heard.</summary>
     public class AudioSource : Behaviour
     {
-        internal int shots;
-
-        public void PlayOneShot(AudioClip clip) => shots++;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class CanvasGroup : Component

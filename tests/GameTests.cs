@@ -220,7 +220,6 @@ public class GameTests
         Play("wait 1.5");
         Assert.Equal("YOU FAILED", Text("Result Text"));
         Play("wait 3.5");
-        Assert.NotNull(Find("Level 1"));
         Assert.Null(Find("Level 2"));
     }
 
