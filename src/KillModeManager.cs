@@ -61,8 +61,10 @@ public class KillModeManager : MonoBehaviour
 
         muzzleEffect?.Play();
 
-        // Kill mode ends only after the recoil sequence and its post-impact delay finish, so the
-        // camera does not return mid-kick.
+        // Kill mode ends at the shot, and the level's win or lose flow now holds the interaction.
+        // The camera returns only after the recoil sequence and its post-impact delay finish, so it
+        // does not return mid-kick.
+        isKillMode = false;
         Revolver.Instance.FireImpact(() =>
         {
             ExitKillMode();
@@ -77,6 +79,7 @@ public class KillModeManager : MonoBehaviour
         if (!isKillMode) return;
 
         ExitKillMode();
+        InteractionManager.Instance.EndInteraction();
     }
 
     private void ExitKillMode()
@@ -85,6 +88,5 @@ public class KillModeManager : MonoBehaviour
         currentTarget = null;
 
         CameraController.Instance.ReturnToStart();
-        InteractionManager.Instance.EndInteraction();
     }
 }

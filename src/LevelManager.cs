@@ -53,6 +53,8 @@ public class LevelManager : MonoBehaviour
 
         currentLevelIndex = index;
         isResolving = false;
+        // Input blocked by the win or lose flow comes back with the loaded level.
+        InteractionManager.Instance.EndInteraction();
 
         LevelData level = levels[currentLevelIndex];
         level.levelRoot.SetActive(true);
@@ -149,7 +151,8 @@ public class LevelManager : MonoBehaviour
             {
                 level.newspaper.gameObject.SetActive(true);
                 level.newspaper.Open();
-                levels[currentLevelIndex - 1].newspaper.gameObject.SetActive(false);
+                if (levels[currentLevelIndex - 1].newspaper != null)
+                    levels[currentLevelIndex - 1].newspaper.gameObject.SetActive(false);
             }
         }
 
@@ -163,6 +166,7 @@ public class LevelManager : MonoBehaviour
 
     public void OpenNewspaper()
     {
-        levels[currentLevelIndex].newspaper.Open();
+        if (levels[currentLevelIndex].newspaper != null)
+            levels[currentLevelIndex].newspaper.Open();
     }
 }

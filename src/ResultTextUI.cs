@@ -40,9 +40,10 @@ public class ResultTextUI : MonoBehaviour
             .Append(text.DOFade(1f, 0.4f))
             .Join(text.transform.DOScale(1f, 0.4f).SetEase(Ease.OutBack));
 
-        if (!autoHide)
+        if (autoHide)
         {
             currentSequence.AppendInterval(showDuration);
+            currentSequence.OnComplete(HideInstant);
         }
     }
 

@@ -109,10 +109,11 @@ public class SuspectWorldUI : MonoBehaviour
     {
         currentIndex++;
 
-        // Past the last line, the panel closes and the interaction ends.
+        // Past the last line, the panel closes, the camera returns and the interaction ends.
         if (currentIndex >= lines.Length)
         {
             Close();
+            CameraController.Instance.ReturnToStart();
             InteractionManager.Instance.EndInteraction();
             return;
         }

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -103,9 +106,10 @@ public class GameTests
         Assert.Equal(GardenerLine1, Text("Dialogue 1B"));
         Play("key Space", "wait 2");
         Assert.Equal(GardenerLine2, Text("Dialogue 1B"));
-        Play("key Space", "wait 1");
+        Play("key Space", "wait 1.5");
         Assert.Null(Find("Panel 1B"));
         Assert.False(InteractionManager.Instance.IsInteracting);
+        Near(CameraStart, CameraPosition);
 
         Play("click Suspect 1B", "wait 2", "key Escape", "wait 1.5");
         Assert.Null(Find("Panel 1B"));
@@ -197,13 +201,34 @@ public class GameTests
     }
 
     [Fact]
+    public void AFirstLevelWithNoNewspaperStillHandsOnToTheNextLevelsPaper()
+    {
+        var levels = (LevelData[])typeof(LevelManager).GetField("levels", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(LevelManager.Instance);
+        levels[0].newspaper = null;
+        var stdout = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Play("click Revolver", "wait 2");
+        Shoot("1A");
+        Play("wait 5");
+        Console.SetOut(stdout);
+        Assert.Equal(1f, Get<CanvasGroup>("Newspaper 2").alpha);
+        Assert.DoesNotContain("Error", log.ToString());
+    }
+
+    [Fact]
     public void AnInnocentFailsAndTheSameLevelStartsAgain()
     {
         Shoot("1B");
-        Play("wait 1.5");
+        Play("key Escape", "wait 1.5");
         Assert.Equal("YOU FAILED", Text("Result Text"));
-        Play("wait 3.5");
+        // Kill mode has ended, but the flow keeps input blocked until the level reloads.
+        Play("click Suspect 1A", "wait 0.5");
+        Assert.Null(Find("Panel 1A"));
+        Play("wait 0.75");
         Assert.Null(Find("Result Text"));
+        Play("wait 2.25");
         Assert.NotNull(Find("Level 1"));
         Assert.Null(Find("Level 2"));
 
