@@ -60,6 +60,7 @@ public class LevelManager : MonoBehaviour
         level.levelRoot.SetActive(true);
         foreach (var s in level.suspects)
         {
+            s.OnKilled -= OnSuspectKilled;
             s.OnKilled += OnSuspectKilled;
         }
 

@@ -42,7 +42,8 @@ public class SuspectHeadLookAtTarget : MonoBehaviour
         if (euler.z > 180f) euler.z -= 360f;
 
         // Limita ângulos
-        euler.x = Mathf.Clamp(euler.x, maxDownAngle, maxUpAngle);
+        // A positive pitch looks down, so the up limit bounds the negative side.
+        euler.x = Mathf.Clamp(euler.x, -maxUpAngle, -maxDownAngle);
         euler.z = 0f;
 
         Quaternion clampedRotation = Quaternion.Euler(euler);

@@ -27,6 +27,7 @@ public class SuspectWorldUI : MonoBehaviour
 
     private Coroutine typingRoutine;
     private Tween punchTween;
+    private Tween openTween;
     private Suspect currentSuspect;
 
     [Header("Panel Punch")]
@@ -95,7 +96,7 @@ public class SuspectWorldUI : MonoBehaviour
         // Typing starts only when the grow tween completes, which also lifts the input block.
         inputBlocked = true;
 
-        transform.DOScale(1f, scaleDuration)
+        openTween = transform.DOScale(1f, scaleDuration)
             .SetEase(showEase)
             .OnComplete(() =>
             {
@@ -198,6 +199,8 @@ public class SuspectWorldUI : MonoBehaviour
         isActive = false;
         inputBlocked = false;
         StopTyping();
+        // A grow tween still running would rescale the hidden panel and start typing on it.
+        openTween?.Kill();
 
         transform.localScale = Vector3.zero;
         gameObject.SetActive(false);

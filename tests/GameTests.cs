@@ -259,7 +259,7 @@ public class GameTests
 
         Camera.main.transform.position = new Vector3(-1.5f, 30, 4.5f);
         Play("wait 2");
-        Assert.Equal(330f, head.rotation.eulerAngles.x, 1);
+        Assert.Equal(315f, head.rotation.eulerAngles.x, 1);
     }
 
     [Fact]
