@@ -77,8 +77,7 @@ public class NewspaperUI : MonoBehaviour
             canvasGroup.DOFade(1f, animDuration * 0.8f)
         );
 
-        // isOpen is false past the guard, so this sets it true.
-        isOpen = !isOpen;
+        isOpen = true;
     }
 
     public void Close()
