@@ -105,8 +105,7 @@ public class LevelManager : MonoBehaviour
             ResultTextUI.Instance.HideInstant();
 
             // The next level loads while the screen is faded in, then the fade-out reveals it.
-            int next = currentLevelIndex + 1;
-            LoadLevel(next);
+            LoadLevel(currentLevelIndex + 1);
 
             ScreenFade.Instance.FadeOut();
             yield return new WaitForSecondsRealtime(0.7f);
